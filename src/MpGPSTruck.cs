@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class MpGPSTruck : MonoBehaviour
+{
+	public Material my_mat;
+}

@@ -1,0 +1,4 @@
+public class Route
+{
+	public int dest_city_id;
+}
