@@ -31,6 +31,7 @@ public class InAppWrapper : MonoBehaviour
 
 	public void RestorePurchases()
 	{
+		Prime31.GoogleIAB.queryInventory(new string[1] { "removeads" });
 	}
 
 	private void billingSupportedEvent()
@@ -84,6 +85,13 @@ public class InAppWrapper : MonoBehaviour
 	{
 		Prime31.Utils.logObject(purchases);
 		Prime31.Utils.logObject(skus);
+		for (int i = 0; i < purchases.Count; i++)
+		{
+			if (purchases[i].productId == "removeads")
+			{
+				Level.SetRemoveAds(1);
+			}
+		}
 		if (main != null)
 		{
 			for (int i = 0; i < skus.Count; i++)
