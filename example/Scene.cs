@@ -24,6 +24,7 @@ public class Scene : IDisposable
 			Resources.registered["Wheels/wheel_f_" + i] = new GameObject("wheel_f_" + i);
 			Resources.registered["Wheels/wheel_r_" + i] = new GameObject("wheel_r_" + i);
 			Resources.registered["Skins/design" + i] = new Texture { name = "design" + i };
+			Resources.registered["Trailers/trailer_" + i] = new GameObject("trailer_" + i);
 		}
 
 		main = Add<MainGameplay>("Main");
@@ -59,6 +60,7 @@ public class Scene : IDisposable
 		truck.wheel_pivots_r = Enumerable.Range(0, 4).Select(i => new GameObject("wheel_pivot_r" + i).transform).ToArray();
 		truck.wheels_f = new GameObject[2];
 		truck.wheels_r = new GameObject[4];
+		truck.trailer_pivot = new GameObject("trailer_pivot").transform;
 
 		Send("Awake");
 		Send("OnEnable");
@@ -136,7 +138,7 @@ public class Scene : IDisposable
 		return $"truck {truck.transform.position} rotation {truck.transform.eulerAngles} icon {truck.my_minimap_icon.transform.position} {truck.my_minimap_icon.my_mat.color} label {(truck.hud_text.gameObject.activeSelf ? "shown" : "hidden")}\n"
 			+ $"lamps on: {string.Join(" ", lamps.Select(f => f.Name))}; projector {(truck.projection_light.activeSelf ? truck.projection_light.transform.eulerAngles.x.ToString("F0") + " degrees, reach " + truck.projection_light.GetComponent<Projector>().farClipPlane : "off")}; horn {(truck.sound_horn.isPlaying ? "playing" : "silent")}\n"
 			+ $"destination {truck.destination_text.text}, nameplate {truck.nameplate_text.text}, company {truck.company_text_l.text}\n"
-			+ $"wheels {string.Join(" ", truck.wheels_f.Concat(truck.wheels_r).Where(w => w != null).Select(w => w.name))}; skin {paint.mainTexture?.name ?? "none"}; paint {paint.color}\n"
+			+ $"wheels {string.Join(" ", truck.wheels_f.Concat(truck.wheels_r).Where(w => w != null).Select(w => w.name))}; trailer {string.Join(" ", Enumerable.Range(0, 3).Select(i => GameObject.Find("trailer_" + i + "(Clone)")).Where(t => t != null).Select(t => t.name))}; skin {paint.mainTexture?.name ?? "none"}; paint {paint.color}\n"
 			+ $"money {Level.GetMoney()}, remove ads {PlayerPrefs.GetInt("remove_ads")}, money label {menu.money_text.text}, prices {menu.price_money0.text} {menu.price_money1.text} {menu.price_money2.text} {menu.price_money3.text} {menu.price_money4.text} {menu.price_ads.text}";
 	}
 

@@ -74,6 +74,9 @@ public class VehicleMultiplayer : MonoBehaviour
 	string company_id = string.Empty; //text on the vehicle
 
 	public MpGPSTruck my_minimap_icon;
+
+	public Transform trailer_pivot;
+	GameObject trailer;
 	
 	void Awake()
 	{
@@ -239,9 +242,10 @@ public class VehicleMultiplayer : MonoBehaviour
 
 		if(playhorn)
 		{
-			// Play() restarts the clip every frame while the horn is held, so a looping clip will
-			// sound as a continuous tone only if it is short or the source loops from its start.
-			sound_horn.Play();
+			if(!sound_horn.isPlaying)
+			{
+				sound_horn.Play();
+			}
 		}
 		else
 		{
@@ -416,12 +420,18 @@ public class VehicleMultiplayer : MonoBehaviour
 
 	public void SpawnTrailer(int t_id)
 	{
-
+		DestroyTrailer();
+		trailer = GameObject.Instantiate(Resources.Load("Trailers/trailer_" + t_id), trailer_pivot.position, trailer_pivot.rotation) as GameObject;
+		trailer.transform.parent = trailer_pivot;
 	}
 
 	public void DestroyTrailer()
 	{
-
+		if (trailer != null)
+		{
+			Destroy(trailer);
+			trailer = null;
+		}
 	}
 
 	public void SetTuning(string m_nameplate_id, int m_wheelsf_id, int m_wheelsr_id,int m_paint_id, string m_company_text)
@@ -558,7 +568,7 @@ public class VehicleMultiplayer : MonoBehaviour
 		if (design != -1)
 		{
 			// Ids 0 to 13 are plain colours; 14 and above are skins drawn on colour 0, loading
-			// "Skins/design" + (id - 15), so id 15 loads design0 and id 14 asks for design-1.
+			// "Skins/design" + (id - 14), so id 14 loads design0.
 			if (design < 14)
 			{
 				// Accessing .material gives each renderer its own instance, so colour changes do
@@ -590,7 +600,7 @@ public class VehicleMultiplayer : MonoBehaviour
 				}
 				// If the skin resource is missing, Load returns null and the texture is cleared,
 				// leaving the colour 0 paint visible.
-				Texture text = Resources.Load("Skins/design" + (design - 15)) as Texture;
+				Texture text = Resources.Load("Skins/design" + (design - 14)) as Texture;
 				cabin_renderer.material.mainTexture = text;
 				if(doorf_renderer != null)
 				{
