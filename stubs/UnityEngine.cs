@@ -5,6 +5,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
+#pragma warning disable CS0660, CS0661 // equality by reference, as in Unity
 	public class Object
 	{
 		public string name;
@@ -44,16 +45,6 @@ namespace UnityEngine
 		public static bool operator !=(Object a, Object b)
 		{
 			return !(a == b);
-		}
-
-		public override bool Equals(object other)
-		{
-			return this == other as Object;
-		}
-
-		public override int GetHashCode()
-		{
-			return base.GetHashCode();
 		}
 	}
 
