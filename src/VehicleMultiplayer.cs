@@ -83,20 +83,20 @@ public class VehicleMultiplayer : MonoBehaviour
 		main = GameObject.Find("Main").GetComponent<MainGameplay>();
 		rigidbody = gameObject.GetComponent<Rigidbody>();
 		rigidbody.isKinematic = true;
-		rigidbody.centerOfMass = CenterOfMass.position;
+		rigidbody.centerOfMass = transform.InverseTransformPoint(CenterOfMass.position);
 		syncPosition = rigidbody.position;
 		syncRotation = rigidbody.rotation;
 		syncVelocity = Vector3.zero;
 
 		m_main_material = new Material(main_material);
-		cabin_renderer.materials[0] = m_main_material;
+		cabin_renderer.material = m_main_material;
 		if(doorf_renderer != null)
 		{
-			doorf_renderer.materials[0] = m_main_material;
+			doorf_renderer.material = m_main_material;
 		}
 		if(doorr_renderer != null)
 		{
-			doorr_renderer.materials[0] = m_main_material;
+			doorr_renderer.material = m_main_material;
 		}
 		
 		sound_engine.volume = 0.5f;

@@ -115,6 +115,8 @@ namespace UnityEngine
 			set { rotation = Quaternion.Euler(value.x, value.y, value.z); }
 		}
 
+		public Vector3 InverseTransformPoint(Vector3 point) => Quaternion.Inverse(rotation) * (point - position);
+
 		public void Rotate(Vector3 eulers)
 		{
 			rotation = rotation * Quaternion.Euler(eulers.x, eulers.y, eulers.z);
@@ -133,6 +135,8 @@ namespace UnityEngine
 		}
 
 		public static Vector3 zero => new Vector3(0, 0, 0);
+
+		public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
 
 		public static float Distance(Vector3 a, Vector3 b)
 		{
@@ -169,6 +173,12 @@ namespace UnityEngine
 				a.w * b.y + a.y * b.w + a.z * b.x - a.x * b.z,
 				a.w * b.z + a.z * b.w + a.x * b.y - a.y * b.x,
 				a.w * b.w - a.x * b.x - a.y * b.y - a.z * b.z);
+		}
+
+		public static Vector3 operator *(Quaternion q, Vector3 v)
+		{
+			Quaternion p = q * new Quaternion(v.x, v.y, v.z, 0) * Inverse(q);
+			return new Vector3(p.x, p.y, p.z);
 		}
 
 		public static Quaternion Inverse(Quaternion q) => new Quaternion(-q.x, -q.y, -q.z, q.w);
@@ -228,8 +238,20 @@ namespace UnityEngine
 
 	public class MeshRenderer : Component
 	{
-		public Material[] materials;
-		public Material material => materials[0];
+		Material[] shared;
+
+		// As in Unity, reading gives a copy of the array.
+		public Material[] materials
+		{
+			get { return (Material[])shared.Clone(); }
+			set { shared = value; }
+		}
+
+		public Material material
+		{
+			get { return shared[0]; }
+			set { shared[0] = value; }
+		}
 	}
 
 	public class Material : Object
