@@ -179,13 +179,19 @@ public class VehicleMultiplayer : MonoBehaviour
 		{
 			for (int i = 0; i < wheels_f.Length; i++)
 			{
-				// Spin is per frame, not per second: syncSpeed 20 turns each wheel 60 degrees
-				// every frame, so visible spin rate depends on frame rate.
-				wheels_f[i].transform.Rotate(new Vector3(syncSpeed * 3, 0, 0));
+				// Spin is per second: syncSpeed 20 turns each wheel 3600 degrees a second, 60
+				// degrees a frame at 60 fps. Wheels removed by tuning id -1 are skipped.
+				if (wheels_f[i] != null)
+				{
+					wheels_f[i].transform.Rotate(new Vector3(syncSpeed * 180 * Time.deltaTime, 0, 0));
+				}
 			}
 			for (int i = 0; i < wheels_r.Length; i++)
 			{
-				wheels_r[i].transform.Rotate(new Vector3(syncSpeed * 3, 0, 0));
+				if (wheels_r[i] != null)
+				{
+					wheels_r[i].transform.Rotate(new Vector3(syncSpeed * 180 * Time.deltaTime, 0, 0));
+				}
 			}
 		}
 		//blinkers

@@ -9,7 +9,7 @@ namespace UnityEngine
 	public class Object
 	{
 		public string name;
-		bool destroyed;
+		internal bool destroyed;
 
 		// A copy of the game object, with a member-wise copy of each of its components.
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
@@ -52,18 +52,21 @@ namespace UnityEngine
 	{
 		internal static readonly List<GameObject> live = new List<GameObject>();
 		internal readonly List<Component> components = new List<Component>();
-		public readonly Transform transform;
+		readonly Transform own;
 		public int layer;
 		public bool activeSelf { get; private set; } = true;
 
 		public GameObject(string name)
 		{
 			this.name = name;
-			transform = AddComponent<Transform>();
+			own = AddComponent<Transform>();
 			live.Add(this);
 		}
 
 		public GameObject gameObject => this;
+
+		// As in Unity, a destroyed object can no longer be used.
+		public Transform transform => destroyed ? throw new InvalidOperationException("The object of type 'GameObject' has been destroyed.") : own;
 
 		public void SetActive(bool value)
 		{

@@ -135,6 +135,8 @@ public class TruckTests : IDisposable
 
 		truck.SetTuning("", -1, -1, 14, "");
 		Assert.All(truck.wheels_f.Concat(truck.wheels_r), w => Assert.True(w == null));
+		truck.syncSpeed = 10;
+		scene.Frames(1);
 		Assert.Equal("design0", truck.cabin_renderer.material.mainTexture.name);
 		truck.SetTuning("", -1, -1, 30, "");
 		Assert.Null(truck.cabin_renderer.material.mainTexture);
