@@ -241,19 +241,12 @@ namespace UnityEngine
 
 	public class MeshRenderer : Component
 	{
-		Material[] shared;
-
-		// As in Unity, reading gives a copy of the array.
-		public Material[] materials
-		{
-			get { return (Material[])shared.Clone(); }
-			set { shared = value; }
-		}
+		public Material[] materials;
 
 		public Material material
 		{
-			get { return shared[0]; }
-			set { shared[0] = value; }
+			get { return materials[0]; }
+			set { materials[0] = value; }
 		}
 	}
 
