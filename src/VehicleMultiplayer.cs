@@ -457,8 +457,7 @@ public class VehicleMultiplayer : MonoBehaviour
 		// owner's data.
 		destination_text.text = main.GetShortMapName(main.current_route.dest_city_id.ToString()).ToUpper();
 		
-		string nameplateText = nameplate_id;
-		if(nameplateText != string.Empty)
+		if(nameplate_id != string.Empty)
 		{
 			nameplate_text.text = nameplate_id;
 		}
