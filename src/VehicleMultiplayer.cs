@@ -605,15 +605,15 @@ public class VehicleMultiplayer : MonoBehaviour
 				}
 				// If the skin resource is missing, Load returns null and the texture is cleared,
 				// leaving the colour 0 paint visible.
-				Texture text = Resources.Load("Skins/design" + (design - 14)) as Texture;
-				cabin_renderer.material.mainTexture = text;
+				Texture skin = Resources.Load("Skins/design" + (design - 14)) as Texture;
+				cabin_renderer.material.mainTexture = skin;
 				if(doorf_renderer != null)
 				{
-					doorf_renderer.material.mainTexture = text;
+					doorf_renderer.material.mainTexture = skin;
 				}
 				if(doorr_renderer != null)
 				{
-					doorr_renderer.material.mainTexture = text;
+					doorr_renderer.material.mainTexture = skin;
 				}
 			}
 		}
